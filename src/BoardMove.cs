@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+using UnityEngine;
+
+public class BoardMove
+{
+
+    public Board Board { get; set; }
+    public int MoveCount { get; set; }
+    /// <summary>
+    /// Links back to the earlier move, so the chain can be walked back to its start.
+    /// </summary>
+    public BoardMove PreviousMove { get; set; }
+    public HashSet<Board> KnownBoards { get; set; }
+} // end BoardMove
