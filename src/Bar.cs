@@ -13,7 +13,7 @@ public class Bar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandl
 {
     [HideInInspector]
     public bool isHorizontal; // true = horizontal, false = vertical
-    public Block block = null;
+    public Block block = default;
     
     public int sizeH, sizeV; // pos : the bottom-left corner of the bar
     public Vector2 pos = new Vector2();

@@ -41,4 +41,16 @@ public static class CExtension
         int index = random.Next(count);
         return enumerable.Skip(index).First();
     }
+
+    public static void SetLocalScaleX(this Transform transform, float x)
+    {
+        Vector3 scale = transform.localScale;
+        transform.localScale = new Vector3(x, scale.y, scale.z);
+    }
+
+    public static void SetLocalScaleY(this Transform transform, float y)
+    {
+        Vector3 scale = transform.localScale;
+        transform.localScale = new Vector3(scale.x, y, scale.z);
+    }
 }

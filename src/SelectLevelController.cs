@@ -63,6 +63,9 @@ public class SelectLevelController : BaseController
         // Page count is recomputed from the world's level total with a float ceiling, matching
         // numPage for a non-empty world: 20 levels show "1/3" on the first page.
         pageIndexText.text = (index + 1) + "/" + (int)Mathf.Ceil(Const.WORLD_LEVELS[currentWorld-1] / 9f);
+        // Builds this page's buttons once: none yet holds the page's first level.
+        if (!System.Array.Exists(levelRegion.gameObject.GetComponentsInChildren<LevelButton>(), b => b.level == index * countPerPage + 1))
+            StartCoroutine(LoadLevelButtonsFast(numLevel, numPage, index));
     }
 
     private void LoadLevelButtons(int numLevel, int numPage)
