@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Linq;
-using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,10 +30,14 @@ public class MainController : BaseController
     const int HINT = 2;
     const int PAUSE = 3;
 
+    void Awake()
+    {
+        instance = this;
+    }
+
     protected override void Start()
     {
         base.Start();
-        instance = this;
         pushCount.SetText(LevelController.GetPushCount() + string.Empty);
         CUtils.updateHintCount(hintCount);
     }
@@ -102,9 +106,11 @@ public class MainController : BaseController
         HintMode = false;
     }
 
+    // A hint step counts as a move here (Bar takes back the one counted ahead once the last step is done).
     public void SetCurrMove()
     {
         TotalMove++;
+        BarRegion.instance.moveCount++;
     }
 
     public void hintModeGo()
@@ -119,31 +125,10 @@ public class MainController : BaseController
 
     IEnumerator GetSolution()
     {
-        // Same worker thread and lock-protected flag as MigrationController.GetSolution.
-        object lockHandle = new object();
-        var done = false;
-        yield return null;
-
-        var myThread = new Thread(() =>
-        {
-            sln = Puzzle.FindSolutionBFS(GameBoard);
-            lock (lockHandle)
-            {
-                done = true;
-            }
-        });
-
-        myThread.Start();
-
-        while (true)
-        {
+        // Solved off the main thread, as MigrationController.GetSolution does, and polled once a frame.
+        Task task = Task.Run(() => sln = Puzzle.FindSolutionBFS(GameBoard));
+        while (!task.IsCompleted)
             yield return null;
-
-            lock (lockHandle)
-            {
-                if (done) break;
-            }
-        }
 
         SetCurrMove();
         SetHint();
