@@ -212,6 +212,12 @@ public class HomeController : BaseController {
         Sound.instance.PlayButton(Sound.Button.Default);
     }
 
+    public void OnToggleVibration() {
+        tgVibration.Toggle();
+        Vibration.instance.SetEnabled(tgVibration.IsOn);
+        Sound.instance.PlayButton(Sound.Button.Default);
+    }
+
 
     public void PlayMultiplayer() {
     }
