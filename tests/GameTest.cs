@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Reflection;
+using GooglePlayGames;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -16,6 +19,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Console.SetOut(log);
+        // A new start of the app: the sign-in service's reports from earlier tests are gone.
+        ((IDictionary)typeof(PlayGamesPlatform).GetField("progress", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PlayGamesPlatform.Instance)).Clear();
         Host.Start(save);
     }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Assets.SimpleAndroidNotifications;
 using GooglePlayGames;
 using UnityEngine;
@@ -175,9 +174,6 @@ public class LevelJobsTest : GameTest
     [Fact]
     public void AchievementsAreReportedInMain()
     {
-        // Reports kept by the platform from earlier tests would count as already earned.
-        ((Dictionary<string, double>)typeof(PlayGamesPlatform).GetField("progress", BindingFlags.NonPublic | BindingFlags.Instance)
-            .GetValue(PlayGamesPlatform.Instance)).Clear();
         CPlayerPrefs.SetLong("playerHintCount", 1);
         PlayFromHome();
         Solve();

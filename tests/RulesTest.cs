@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using System.Reflection;
 using Assets.SimpleAndroidNotifications;
 using GooglePlayGames;
 using SimpleJSON;
@@ -186,8 +185,6 @@ public class RulesTest : GameTest
     [Fact]
     public void PushAchievementsOnlyInMain()
     {
-        ((IDictionary)typeof(PlayGamesPlatform).GetField("progress", BindingFlags.NonPublic | BindingFlags.Instance)
-            .GetValue(PlayGamesPlatform.Instance)).Clear();
         Do("wait 3");
         CPlayerPrefs.SetInt("push", 10);
         Do("wait 6");
