@@ -44,7 +44,7 @@ public static class Host
             {
                 case "": break;
                 case "wait": FrameRunner.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
-                case "tap": Tap(w[1], w.Skip(2).ToArray()); break;
+                case "tap": FrameRunner.Frame(); Tap(w[1], w.Skip(2).ToArray()); break;
                 case "drag": Drag(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3])); break;
                 case "swipe": Swipe(int.Parse(w[1])); break;
                 case "key": FrameRunner.PressKey(Enum.Parse<KeyCode>(w[1])); FrameRunner.Frame(); break;
@@ -64,7 +64,8 @@ public static class Host
         return false;
     }
 
-    /// <summary>Calls a public method on the newest active instance of the type, as the button wired to it would.</summary>
+    /// <summary>Calls a public method on the newest active instance of the type, as the button wired to it would
+    /// (in a frame of its own, as a touch comes in, so what was just shown has started).</summary>
     static void Tap(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');

@@ -39,11 +39,12 @@ public class MainController : BaseController
     {
         base.Start();
         pushCount.SetText(LevelController.GetPushCount() + string.Empty);
-        CUtils.updateHintCount(hintCount);
     }
 
     void Update()
     {
+        // Hints also come from the dialogs (reward video, free hint, get-hint).
+        CUtils.updateHintCount(hintCount);
         if (Input.GetKeyDown(KeyCode.Escape) && !DialogController.instance.IsDialogShowing())
         {
             InGamePause.instance.ShowConfirmDialog();
@@ -70,7 +71,6 @@ public class MainController : BaseController
                 {
                     CPlayerPrefs.SetLong("playerHintCount", hints - 1);
                     CPlayerPrefs.SetInt("usedTotalHint", CPlayerPrefs.GetInt("usedTotalHint", 0) + 1);
-                    CUtils.updateHintCount(hintCount);
                     // hintModeGo runs once every move is undone.
                     BarRegion.instance.UndoAll();
                 }

@@ -10,7 +10,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public string lastTrigger;
         public void SetTrigger(string name) => lastTrigger = name;
-        public void Play(string stateName) => lastTrigger = stateName;
     }
 
     public class SpriteRenderer : Component
@@ -23,13 +22,12 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, mute;
+        public bool loop;
         public bool isPlaying { get; private set; }
         public readonly List<AudioClip> played = new List<AudioClip>();
         public void Play() { if (clip != null) played.Add(clip); isPlaying = clip != null; }
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { if (oneShot != null) played.Add(oneShot); }
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
     }
 
     public static class Social
@@ -119,7 +117,6 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Sprite overrideSprite;
-        public float fillAmount = 1f;
     }
 
     public class Text : Graphic
@@ -135,7 +132,7 @@ namespace UnityEngine.UI
     public class ScrollRect : Behaviour
     {
         public RectTransform content;
-        public bool horizontal = true, vertical;
+        public bool horizontal = true;
         public Vector2 velocity;
         public float horizontalNormalizedPosition;
     }

@@ -218,7 +218,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion rotation;
         internal Vector2 sizeDelta;
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }

@@ -17,7 +17,7 @@ namespace UnityEngine
         public static int frameCount => FrameRunner.frameCount;
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Backspace, Menu }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
