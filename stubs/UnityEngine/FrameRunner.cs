@@ -108,7 +108,7 @@ namespace UnityEngine
                 Send(inv.owner, inv.method);
             }
 
-            foreach (MonoBehaviour mb in Behaviours()) if (mb.started) Send(mb, "OnGUI");
+            foreach (MonoBehaviour mb in behaviours) if (mb.started && Live(mb)) Send(mb, "OnGUI");
 
             foreach (var d in destroys.ToList())
                 if (time + 1e-6 >= d.at) { destroys.Remove(d); DestroyNow(d.obj); }
