@@ -200,6 +200,10 @@ public class HomeController : BaseController {
         }
     }
 
+    private void checkFreeReward() {
+        presentBadge.SetActive(CUtils.IsActionAvailable("free_reward", 10800));
+    }
+
     public void OnToggleSound() {
         tgSound.Toggle();
         Sound.instance.SetEnabled(tgSound.IsOn);

@@ -86,7 +86,9 @@ public class MenuJobsTest : GameTest
     [Fact]
     public void HomeGiftGivesOneHintEveryThreeHours()
     {
-        Do("wait 3", "tap HomeController.OnClick 9");
+        Do("wait 3");
+        Assert.True(Active<HomeController>().presentBadge.activeSelf);
+        Do("tap HomeController.OnClick 9");
         Assert.Equal(1, CPlayerPrefs.GetLong("playerHintCount"));
         HintGetEffectController effect = Active<HintGetEffectController>();
         Assert.Equal("MainUI", effect.transform.parent.name);
@@ -95,6 +97,7 @@ public class MenuJobsTest : GameTest
         Do("tap HomeController.OnClick 9", "wait 3");
         Assert.Equal(1, CPlayerPrefs.GetLong("playerHintCount"));
         Assert.Equal("1", Active<HomeController>().hintCount.text);
+        Assert.False(Active<HomeController>().presentBadge.activeSelf);
         Assert.Contains(Sound.instance.audioSource.played, c => c.name == "HintGet");
         Do("wait 2.1");
         Assert.Null(Active<HintGetEffectController>());
@@ -156,8 +159,7 @@ public class MenuJobsTest : GameTest
         Assert.Equal(773, Button(10).transform.localPosition.x);
         Assert.Equal("10", Button(10).GetComponent<CButton>().text.text);
 
-        Button(2).OnClick();
-        Do("wait 0.1");
+        Do("tap LevelButton[2].OnClick", "wait 0.1");
         Assert.Equal("Main", Scene);
         Assert.Equal(2, LevelController.GetCurrentLevel(1));
         Assert.Equal(4, BarRegion.instance.designMove);
@@ -224,8 +226,7 @@ public class MenuJobsTest : GameTest
     [Fact]
     public void TestScenes()
     {
-        CUtils.LoadLevel("DialogTest");
-        Do("wait 0.1");
+        Do("scene DialogTest", "wait 0.1");
         for (int i = 0; i < 5; i++)
         {
             Do("tap DialogTestController.OnClick " + i);
@@ -233,8 +234,7 @@ public class MenuJobsTest : GameTest
             Assert.True(DialogController.instance.current.gameObject.activeSelf);
         }
 
-        CUtils.LoadLevel("AnchorTest");
-        Do("wait 1");
+        Do("scene AnchorTest", "wait 1");
         Transform button = Active<AnchorTestController>().btn.transform;
         Assert.InRange(button.position.y, 5, 10);
         Do("wait 105");
@@ -242,23 +242,20 @@ public class MenuJobsTest : GameTest
         Do("wait 1");
         Assert.Equal(new Vector3(300, 1000), button.position);
 
-        CUtils.LoadLevel("AnimationTest");
-        Do("wait 4.1");
+        Do("scene AnimationTest", "wait 4.1");
         Animator animator = Active<AnimationTestController>().GetComponent<Animator>();
         Assert.Equal("anim2(Clone)", animator.runtimeAnimatorController.name);
         Do("wait 4");
         Assert.Equal("anim3", animator.runtimeAnimatorController.name);
 
-        CUtils.LoadLevel("cat2vTest");
-        Do("wait 1.1");
+        Do("scene cat2vTest", "wait 1.1");
         animator = Active<cat2vTestController>().GetComponent<Animator>();
         Assert.Equal("anim3", animator.runtimeAnimatorController.name);
         Do("wait 3");
         Assert.Equal("anim2", animator.runtimeAnimatorController.name);
         Assert.Equal(new[] { "anim2(Clone)", "anim3", "anim3", "anim2" }, Log.Split('\n').Where(l => l.StartsWith("anim")));
 
-        CUtils.LoadLevel("LerpTest");
-        Do("wait 0.3");
+        Do("scene LerpTest", "wait 0.3");
         LerpTest lerp = Active<LerpTest>();
         Assert.InRange(lerp.transform.position.x, 2, 4);
         Do("wait 0.3");

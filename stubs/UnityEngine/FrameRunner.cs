@@ -268,8 +268,12 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines) if (which(c)) c.done = true;
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float delay, float rate) =>
-            invocations.Add(new Invocation { owner = owner, method = method, at = time + delay, rate = rate });
+        internal static void Invoke(MonoBehaviour owner, string method, float delay, float rate)
+        {
+            if (FindMethod(owner.GetType(), method, Type.EmptyTypes) == null)
+                Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called.");
+            else invocations.Add(new Invocation { owner = owner, method = method, at = time + delay, rate = rate });
+        }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
