@@ -1,6 +1,7 @@
 // The host: plays the Unity player's part and no more. It builds the scenes (Scenes.cs), runs the frame loop and
 // reads typed commands from standard input, echoing each (see README).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -45,6 +46,7 @@ public static class Host
                 case "": break;
                 case "wait": FrameRunner.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
                 case "tap": FrameRunner.Frame(); Tap(w[1], w.Skip(2).ToArray()); break;
+                case "scene": SceneManager.LoadScene(w[1]); FrameRunner.Frame(); break;
                 case "drag": Drag(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3])); break;
                 case "swipe": Swipe(int.Parse(w[1])); break;
                 case "key": FrameRunner.PressKey(Enum.Parse<KeyCode>(w[1])); FrameRunner.Frame(); break;
@@ -57,20 +59,23 @@ public static class Host
         }
         catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException)
         {
-            Console.WriteLine("usage: wait S | tap Type.Method [args] | drag X Y CELLS | swipe PAGES | key NAME | pause | resume | show | quit");
+            Console.WriteLine("usage: wait S | tap Type[N].Method [args] | scene NAME | drag X Y CELLS | swipe PAGES | key NAME | pause | resume | show | quit");
         }
         if (!FrameRunner.QuitRequested) return true;
         FrameRunner.Quit();
         return false;
     }
 
-    /// <summary>Calls a public method on the newest active instance of the type, as the button wired to it would
-    /// (in a frame of its own, as a touch comes in, so what was just shown has started).</summary>
+    /// <summary>Calls a public method on the newest active instance of the type, or with Type[N] on its Nth active instance
+    /// in show's order (from 1), as the button wired to it would (in a frame of its own, as a touch comes in, so what was
+    /// just shown has started).</summary>
     static void Tap(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
-        Type type = typeof(BarRegion).Assembly.GetType(target.Substring(0, dot));
-        Object instance = type == null ? null : Object.FindObjectsOfType(type).LastOrDefault();
+        string[] name = target.Substring(0, dot).Split('[', ']');
+        Type type = typeof(BarRegion).Assembly.GetType(name[0]);
+        Object instance = type == null ? null : name.Length == 1 ? Object.FindObjectsOfType(type).LastOrDefault()
+            : Listed().Select(l => l.t.GetComponent(type)).Where(c => c).ElementAtOrDefault(int.Parse(name[1]) - 1);
         MethodInfo method = type?.GetMethods().FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
         if (instance == null || method == null)
         {
@@ -125,20 +130,32 @@ public static class Host
         catch (Exception ex) { Debug.LogException(ex is TargetInvocationException t ? t.InnerException : ex); }
     }
 
-    /// <summary>Prints the active scene's name and each active object's path, with its text, or its cell for a bar.</summary>
+    /// <summary>Prints the active scene's name and each active object's path, with its text, or its cell for a bar, the
+    /// sprite that its Image shows and the clip that its AudioSource plays.</summary>
     static void Show()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
-        foreach (GameObject root in FrameRunner.Roots) Show(root.transform, "");
+        foreach ((Transform t, string path) in Listed())
+        {
+            Text text = t.GetComponent<Text>();
+            Bar bar = t.GetComponent<Bar>();
+            Image image = t.GetComponent<Image>();
+            AudioSource audio = t.GetComponent<AudioSource>();
+            Console.WriteLine(path + (text ? ": " + text.text.Replace("\n", "\\n") : bar ? " cell " + bar.pos.x + " " + bar.pos.y : "")
+                + (image && (image.overrideSprite ?? image.sprite) ? " sprite " + (image.overrideSprite ?? image.sprite).name : "")
+                + (audio && audio.isPlaying ? " clip " + audio.clip.name : ""));
+        }
     }
 
-    static void Show(Transform t, string parent)
+    /// <summary>Each active object with its path, roots first and depth first: the order that show prints.</summary>
+    static IEnumerable<(Transform t, string path)> Listed() => FrameRunner.Roots.SelectMany(root => Listed(root.transform, ""));
+
+    static IEnumerable<(Transform t, string path)> Listed(Transform t, string parent)
     {
-        if (!t.gameObject.activeSelf) return;
+        if (!t.gameObject.activeSelf) yield break;
         string path = parent + "/" + t.name;
-        Text text = t.GetComponent<Text>();
-        Bar bar = t.GetComponent<Bar>();
-        Console.WriteLine(path + (text ? ": " + text.text.Replace("\n", "\\n") : bar ? " cell " + bar.pos.x + " " + bar.pos.y : ""));
-        foreach (Transform child in t) Show(child, path);
+        yield return (t, path);
+        foreach (Transform child in t)
+            foreach (var listed in Listed(child, path)) yield return listed;
     }
 }

@@ -48,13 +48,13 @@ public static class Scenes
         GameObject go = Go("DonotDestroyOnLoad");
         go.AddComponent<DonotDestroyOnLoad>();
         Sound sound = go.AddComponent<Sound>();
-        sound.audioSource = go.AddComponent<AudioSource>();
+        sound.audioSource = Add<AudioSource>("SoundSource", go.transform);
         sound.buttonClips = Clips("button");
         sound.otherClips = Clips(Enum.GetNames(typeof(Sound.Others)));
         sound.catSounds = Clips("cat0", "cat1", "cat2");
         sound.mouseSounds = Clips("mouse0", "mouse1");
         Music music = go.AddComponent<Music>();
-        music.audioSource = go.AddComponent<AudioSource>();
+        music.audioSource = Add<AudioSource>("MusicSource", go.transform);
         music.musicClips = Clips(Enum.GetNames(typeof(Music.Type)));
         go.AddComponent<Vibration>();
         go.AddComponent<AdmobController>();
