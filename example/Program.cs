@@ -140,9 +140,10 @@ public static class Host
             Text text = t.GetComponent<Text>();
             Bar bar = t.GetComponent<Bar>();
             Image image = t.GetComponent<Image>();
+            Sprite sprite = image ? image.overrideSprite ?? image.sprite : null;
             AudioSource audio = t.GetComponent<AudioSource>();
             Console.WriteLine(path + (text ? ": " + text.text.Replace("\n", "\\n") : bar ? " cell " + bar.pos.x + " " + bar.pos.y : "")
-                + (image && (image.overrideSprite ?? image.sprite) ? " sprite " + (image.overrideSprite ?? image.sprite).name : "")
+                + (sprite ? " sprite " + sprite.name : "")
                 + (audio && audio.isPlaying ? " clip " + audio.clip.name : ""));
         }
     }
