@@ -90,6 +90,7 @@ public class ArchivementController : MonoBehaviour
         // The filter runs once, and only when both lists have loaded; the dupe flag stops later
         // polls from appending the same descriptions again.
         if (!achievementDupeCheck && achievements_ != null && achievements_complete_ != null) {
+            achievements_except_complete = new List<IAchievementDescription>();
 
             foreach (IAchievementDescription ad in achievements_) {
                 bool isComplete = false;

@@ -200,6 +200,13 @@ public class Bar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandl
                             BarRegion.instance.moveCount--;
                         }
                     }
+                    else
+                    {
+                        // Any other drop is refused: the bar goes back to where it started.
+                        pos = oldPos;
+                        UpdateLocalPosition(false);
+                        return;
+                    }
                 }
                 else
                 {
@@ -334,7 +341,7 @@ public class Bar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandl
                 {
                     spriteNum = 1;
                 }
-                else if (rValue3 > 0.666)
+                if (rValue3 > 0.666)
                 {
                     spriteNum = 2;
                 }
@@ -358,7 +365,7 @@ public class Bar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandl
                 {
                     spriteNum = 1;
                 }
-                else if (rValue3 > 0.666)
+                if (rValue3 > 0.666)
                 {
                     spriteNum = 2;
                 }

@@ -398,9 +398,9 @@ public class BarRegion : MonoBehaviour {
 	private void ShowEndLevel() {
 		Sound.instance.Play(Sound.Others.Clear);
 
-		// Defaults to 1 when the key is missing, so the first clear stores 2.
+		// Defaults to 0 when the key is missing, so the first clear stores 1.
 		CPlayerPrefs.SetInt("accumulated_clear_levels",
-			CPlayerPrefs.GetInt("accumulated_clear_levels", 1) + 1);
+			CPlayerPrefs.GetInt("accumulated_clear_levels", 0) + 1);
 		
 		EndLevelDialog endGameDialog = (EndLevelDialog) DialogController.instance.GetDialog(DialogType.EndGame);
 		endGameDialog.SetInfo(moveCount,designMove);

@@ -71,8 +71,6 @@ public class LevelButton : MonoBehaviour {
 			DialogController.instance.CloseCurrentDialog();
 			CUtils.LoadLevel(4);
 		}
-
-		Sound.instance.PlayButton(Sound.Button.Default);
 	}
 
 	//for render

@@ -35,7 +35,6 @@ public class WorldController : BaseController
             numStarUnlocks[i].text = Const.UNLOCK_STAR[i].ToString();
         }
 
-        unlockIndex = 2;
         LevelController.SetUnlockWorld(unlockIndex);
         for (int i = 0; i < currentLevels.Length; i++)
         {

@@ -109,7 +109,7 @@ public class LevelJobsTest : GameTest
         Assert.True(MainController.instance.HintArrow.activeSelf);
         Assert.Equal(new Vector2(5, 4), MainController.hintObj.GetComponent<Bar>().pos);
 
-        Do("drag 4 0 -1", "drag 0 3 2");
+        Do("drag 4 0 -1", "drag 0 3 2", "drag 5 3 -1");
         Assert.Equal(Start, Cells());
 
         Do("drag 5 3 1", "wait 0.5");
