@@ -56,7 +56,7 @@ public class DonotDestroyOnLoad : MonoBehaviour
         CancelAll();
 
         // Seconds left of the three-hour cooldown, plus 10; e.g. 7200 elapsed gives 3610.
-        double nextTime = 10800 - (CUtils.GetCurrentTime() - CUtils.GetActionTime("free_reward"));
+        double nextTime = CommonConst.FREE_REWARD_PERIOD - (CUtils.GetCurrentTime() - CUtils.GetActionTime("free_reward"));
         nextTime += 10;
         if(nextTime > 0)
         {
@@ -71,7 +71,7 @@ public class DonotDestroyOnLoad : MonoBehaviour
         {
             // The cooldown has already passed, so remind again in 600 seconds.
             Assets.SimpleAndroidNotifications.NotificationManager.Send(
-                   System.TimeSpan.FromSeconds(600),
+                   System.TimeSpan.FromSeconds(CommonConst.FREE_REWARD_REMIND),
                    "무료힌트 누적 알림",
                    "무료힌트를 깜빡했다냥~ ",
                    new Color(1, 0.3f, 0.15f),

@@ -146,7 +146,7 @@ public class HomeController : BaseController {
 
                 // One free hint per 10800 seconds (3 hours); the action time is stored only after
                 // the hint is granted.
-                if (CUtils.IsActionAvailable("free_reward", 10800)) {
+                if (CUtils.IsActionAvailable("free_reward", CommonConst.FREE_REWARD_PERIOD)) {
                     CUtils.AddPlayerHintCount(1);
                      
                      // Needs an object named MainUI in the scene; Find returns null otherwise and
@@ -201,7 +201,7 @@ public class HomeController : BaseController {
     }
 
     private void checkFreeReward() {
-        presentBadge.SetActive(CUtils.IsActionAvailable("free_reward", 10800));
+        presentBadge.SetActive(CUtils.IsActionAvailable("free_reward", CommonConst.FREE_REWARD_PERIOD));
     }
 
     public void OnToggleSound() {
@@ -244,7 +244,7 @@ public class HomeController : BaseController {
         CPlayerPrefs.SetBool("fileDecompressed", true);
         DecompressInfo.SetActive(false);
         // Re-enters the play case, which now passes the decompressed check and loads the level.
-        instance.OnClick(0);
+        instance.OnClick(PLAY);
     }
 
     public IEnumerator fileDeconpress2()

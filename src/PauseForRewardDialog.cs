@@ -100,7 +100,7 @@ public class PauseForRewardDialog : Dialog
                 
                 // SetActionTime is called only after a grant, so a refused press does not restart
                 // the wait.
-                if (CUtils.IsActionAvailable("free_reward", 10800))
+                if (CUtils.IsActionAvailable("free_reward", CommonConst.FREE_REWARD_PERIOD))
                 {
                     CUtils.AddPlayerHintCount(1);
                     // Depends on the dialog instance keeping the exact name

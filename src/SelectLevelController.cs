@@ -45,7 +45,7 @@ public class SelectLevelController : BaseController
 
         // Zero-based page holding the last played level, e.g. level 10 gives (10 - 1) / 9 = 1, the
         // second page. A last played level of 0 gives -1 / 9 = 0 under integer division.
-        int lastPage = (LevelController.GetLastPlayedLevel(currentWorld)-1) / 9 ;
+        int lastPage = (LevelController.GetLastPlayedLevel(currentWorld)-1) / countPerPage ;
 
         // Only the page that opens first is built here; the same page index also drives SetPage
         // below, so both must use one value.
@@ -208,8 +208,8 @@ public class SelectLevelController : BaseController
         coroutineCounter++;
         LevelButton[] levels = levelRegion.gameObject.GetComponentsInChildren<LevelButton>();
 
-        int startLevel = index * 9;
-        int endLevel = 9 * (index + 1) > numLevel ? numLevel : 9 * (index + 1);
+        int startLevel = index * countPerPage;
+        int endLevel = countPerPage * (index + 1) > numLevel ? numLevel : countPerPage * (index + 1);
         // Retries every 0.05 s until every level button exists, then renders the page's slice by
         // array position; this assumes children come back in level order.
         if (levels.Length < numLevel && blockRenderInPage[index] == false)
