@@ -417,14 +417,11 @@ public class BarRegion : MonoBehaviour {
 	
 	public void OnReplayClickNew()
 	{
-		List<Vector2> sampleList = new List<Vector2>();
-		// This shares the stored list rather than copying it, and it is only read here.
-		sampleList = listBarsOldPosition;
 		var i = 0;
 
 		foreach (var bar in listBars.Values)
 		{
-			bar.pos = sampleList[i];
+			bar.pos = listBarsOldPosition[i];
 			bar.UpdateLocalPosition(false);
 			i++;
 		}
@@ -444,7 +441,7 @@ public class BarRegion : MonoBehaviour {
 	/// </summary>
 	public Bar BlockToBar(Block oldBlock, Bar oldBar, Block _block)
 	{
-		var isHorizontal = (int)_block.Orientation == (int)BlockOrientation.Orientation.Horizontal;
+		var isHorizontal = _block.Orientation == BlockOrientation.Orientation.Horizontal;
 		var sizeH = 1;
 		var sizeV = 1;
 		var barY = _block.Column;

@@ -215,7 +215,7 @@ public class EndLevelDialog : Dialog
             CUtils.RunLater(() => {
                 GameObject prefab = (GameObject)Resources.Load("etc/HintGetEffectPrefab", typeof(GameObject));
 
-                GameObject hinTplusEffect = Instantiate(prefab, transform) as GameObject;
+                GameObject hinTplusEffect = Instantiate(prefab, transform);
                 HintGetEffectController exec = hinTplusEffect.GetComponent<HintGetEffectController>();
                 exec.DoEffect(null, allClearBonusHintCount);
                 CUtils.AddPlayerHintCount(allClearBonusHintCount);

@@ -8,7 +8,6 @@ public class GetHintDialog : YesNoDialog
         base.Start();
 
         onYesClick = getHint;
-        onNoClick = onNoClick;
     }
 
     void getHint()

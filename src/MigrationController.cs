@@ -76,7 +76,7 @@ public class MigrationController : MonoBehaviour
         barRegion = GameObject.FindGameObjectWithTag("barRegion").GetComponent<BarRegion>();                
         GameBoard = Puzzle.EasyPuzzles().ElementAt(0);
 
-        Dictionary<Vector2, Bar> list = barRegion.GetComponent<BarRegion>().listBars;
+        Dictionary<Vector2, Bar> list = barRegion.listBars;
 
         Block[] blocks = new Block[list.Count];
         int blocksIndex = 0;

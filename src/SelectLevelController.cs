@@ -178,7 +178,7 @@ public class SelectLevelController : BaseController
                 Vector3 pos = new Vector3(xPos, yPos);
                 LevelButton levelButton = Instantiate<LevelButton>(levelBtnPrefab, pos, Quaternion.identity);
                 // Levels are one-based on the button while i is zero-based.
-                levelButton.GetComponent<LevelButton>().level = i + 1;
+                levelButton.level = i + 1;
                 levelButton.transform.SetParent(levelRegion);
                 levelButton.transform.localPosition = pos;
                 levelButton.transform.localScale = Vector3.one;
