@@ -172,14 +172,14 @@ public class Bar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandl
                         for (var i = 0; i < equalsGameBoard._blocks.Length; i++)
                         {
                             var equalsBlock = equalsGameBoard._blocks[i];
-                            var GameBlock = MainController.GameBoard._blocks[i];
+                            var gameBlock = MainController.GameBoard._blocks[i];
 
-                            if (equalsBlock.Column != GameBlock.Column || equalsBlock.Row != GameBlock.Row ||
-                                equalsBlock.Length != GameBlock.Length)
+                            if (equalsBlock.Column != gameBlock.Column || equalsBlock.Row != gameBlock.Row ||
+                                equalsBlock.Length != gameBlock.Length)
                             {
-                                GameBlock._col = equalsBlock.Column;
-                                GameBlock._row = equalsBlock.Row;
-                                MainController.GameBoard._blocks[i] = GameBlock;
+                                gameBlock._col = equalsBlock.Column;
+                                gameBlock._row = equalsBlock.Row;
+                                MainController.GameBoard._blocks[i] = gameBlock;
                                 break;
                             }
                         }
@@ -276,8 +276,8 @@ public class Bar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandl
             Vector3 newVector = new Vector3 (
                 (pos.x + sizeH / 2.0f) * barSize, (pos.y + sizeV / 2.0f) * barSize);
             // Tween works in world space, so the local target is converted through the parent.
-            Vector3 b_vector3 = transform.parent.TransformPoint(newVector);
-            StartCoroutine(Tween(b_vector3, BlockMoveSpeed));
+            Vector3 worldTarget = transform.parent.TransformPoint(newVector);
+            StartCoroutine(Tween(worldTarget, BlockMoveSpeed));
         }
     }
 

@@ -358,32 +358,32 @@ public class BarRegion : MonoBehaviour {
 						if (!other.isHorizontal) {
 							if (other.pos.x == bar.pos.x) {
 								if (other.pos.y < bar.pos.y) {
-									int rightmostX = (int) (other.pos.y + other.sizeV);
+									int topmostY = (int) (other.pos.y + other.sizeV);
 
-									if (rightmostX > min) {
-										min = rightmostX;
+									if (topmostY > min) {
+										min = topmostY;
 									}
 								} else {
-									int leftmostX = (int) (other.pos.y - 1);
+									int bottommostY = (int) (other.pos.y - 1);
 
-									if (leftmostX < max) {
-										max = leftmostX;
+									if (bottommostY < max) {
+										max = bottommostY;
 									}
 								}
 							}
 						} else {
 							if (other.pos.x <= bar.pos.x && other.pos.x + other.sizeH > bar.pos.x) {
 								if (other.pos.y < bar.pos.y) {
-									int rightmostX = (int) (other.pos.y + 1);
+									int topmostY = (int) (other.pos.y + 1);
 
-									if (rightmostX > min) {
-										min = rightmostX;
+									if (topmostY > min) {
+										min = topmostY;
 									}
 								} else {
-									int leftmostX = (int) (other.pos.y - 1);
+									int bottommostY = (int) (other.pos.y - 1);
 
-									if (leftmostX < max) {
-										max = leftmostX;
+									if (bottommostY < max) {
+										max = bottommostY;
 									}
 								}
 							}
@@ -435,7 +435,7 @@ public class BarRegion : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// barY holds the column and becomes pos.x, and barX becomes pos.y = matrixSize - Row - sizeV.
+	/// barX is the column and becomes pos.x, and barY becomes pos.y = matrixSize - Row - sizeV.
 	/// For example, a vertical block of length 2 in row 1 on a 6 board gives 3. oldBlock.bar must
 	/// be set.
 	/// </summary>
@@ -444,7 +444,7 @@ public class BarRegion : MonoBehaviour {
 		var isHorizontal = _block.Orientation == BlockOrientation.Orientation.Horizontal;
 		var sizeH = 1;
 		var sizeV = 1;
-		var barY = _block.Column;
+		var barX = _block.Column;
 		if (!isHorizontal)
 		{
 			sizeV = _block.Length;
@@ -454,17 +454,17 @@ public class BarRegion : MonoBehaviour {
 			sizeH =  _block.Length;
 		}
 
-		var barX = BarRegion.instance.matrixSize - _block.Row - sizeV;
+		var barY = BarRegion.instance.matrixSize - _block.Row - sizeV;
 		
 		var barSize = (int)(GetComponent<RectTransform>().rect.width / matrixSize);
 
-		var pos = new Vector2(barY, barX);
+		var pos = new Vector2(barX, barY);
 		Bar bar;
 		if(oldBlock.bar.isRedBar){
-			bar = SpawnABar(redBarPrefab, barY, barX, sizeH, sizeV, barSize, oldBar);
+			bar = SpawnABar(redBarPrefab, barX, barY, sizeH, sizeV, barSize, oldBar);
 		}
 		else{
-			bar = SpawnABar(barPrefab, barY, barX, sizeH, sizeV, barSize, oldBar);
+			bar = SpawnABar(barPrefab, barX, barY, sizeH, sizeV, barSize, oldBar);
 		}
 
 		return bar;

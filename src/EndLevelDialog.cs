@@ -215,8 +215,8 @@ public class EndLevelDialog : Dialog
             CUtils.RunLater(() => {
                 GameObject prefab = (GameObject)Resources.Load("etc/HintGetEffectPrefab", typeof(GameObject));
 
-                GameObject hinTplusEffect = Instantiate(prefab, transform);
-                HintGetEffectController exec = hinTplusEffect.GetComponent<HintGetEffectController>();
+                GameObject hintPlusEffect = Instantiate(prefab, transform);
+                HintGetEffectController exec = hintPlusEffect.GetComponent<HintGetEffectController>();
                 exec.DoEffect(null, allClearBonusHintCount);
                 CUtils.AddPlayerHintCount(allClearBonusHintCount);
             }, 10.0f);

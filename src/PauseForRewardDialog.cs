@@ -106,8 +106,8 @@ public class PauseForRewardDialog : Dialog
                     // Depends on the dialog instance keeping the exact name
                     // "PauseForRewardDialog(Clone)"; if no object has that name, Find returns null
                     // and .transform throws.
-                    GameObject hinTplusEffect = Instantiate(HintGetEffectPrefab, GameObject.Find("PauseForRewardDialog(Clone)").transform);
-                    HintGetEffectController exec = hinTplusEffect.GetComponent<HintGetEffectController>();
+                    GameObject hintPlusEffect = Instantiate(HintGetEffectPrefab, GameObject.Find("PauseForRewardDialog(Clone)").transform);
+                    HintGetEffectController exec = hintPlusEffect.GetComponent<HintGetEffectController>();
                     exec.DoEffect(HintCount, 1);
                     CUtils.SetActionTime("free_reward");
                 }
